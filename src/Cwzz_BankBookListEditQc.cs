@@ -50,6 +50,12 @@ namespace ZENLEREX.Client.Cwzz
             this.DefaultButton.Name = "DefaultButton";
             this.DefaultButton.Click += new System.EventHandler(this.DefaultButton_Click);
 
+            // 
+            // CancelOperationButton
+            // 
+            this.CancelOperationButton.Name = "CancelOperationButton";
+            this.CancelOperationButton.Click += new System.EventHandler(this.CancelOperationButton_Click);
+
             this.AutoScaleBaseSize = new System.Drawing.Size(6, 14);
             this.ClientSize = new System.Drawing.Size(346, 229);
             this.InputControlsStylesCode = "Cwzz_BankBookListEditQc";
