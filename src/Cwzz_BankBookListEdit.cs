@@ -472,8 +472,8 @@ namespace ZENLEREX.Client.Cwzz
 			ServerGetBookOperationObjectCode = "Cwzz_BankBookListEdit_BankGetBook";
 
 			InputControlsStylesCode  = "Cwzz_BankBookListEdit";
-			// Controls such as AccCode, BalanceStart and the print grid are created by this call
-			// from the style code, which is why later code finds them by name.
+			// Controls such as AccCode and BalanceStart are created by this call from the style
+			// code, which is why later code finds them by name.
 			base.CommonlyInputInitialize(InputControlsStylesCode,0);
 
 			// OperationStatus holds one of three values. 1 means editing is on, 2 means the data
@@ -584,13 +584,13 @@ namespace ZENLEREX.Client.Cwzz
 		{
 			// The grid to print is looked up by its control name, the same way for preview and
 			// print.
-			Control vPrintControl = CommonFunction.FindControl(this, "网格名称");
+			Control vPrintControl = CommonFunction.FindControl(this, "gridInputAddRow");
 			this.PrintViewOperation(this.InputControlsStylesCode, vPrintControl);
 		}
 
 		private void PrintButtonOperation()
 		{
-			Control vPrintControl = CommonFunction.FindControl(this, "网格名称");
+			Control vPrintControl = CommonFunction.FindControl(this, "gridInputAddRow");
 			this.PrintOperation(this.InputControlsStylesCode, vPrintControl);
 		}
 

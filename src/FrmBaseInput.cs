@@ -157,10 +157,12 @@ namespace ZENLEREX.Win.Frm
 			vDocument.BeginPrint += delegate { vNext = 0; };
 			vDocument.PrintPage += delegate(object sender, PrintPageEventArgs e)
 			{
-				Rectangle vBounds = e.MarginBounds;
+				// 页边距以 1/100 英寸计，按磅（1/72 英寸）绘制。
+				e.Graphics.PageUnit = GraphicsUnit.Point;
+				RectangleF vBounds = new RectangleF(e.MarginBounds.X * 0.72f, e.MarginBounds.Y * 0.72f, e.MarginBounds.Width * 0.72f, e.MarginBounds.Height * 0.72f);
 				float vY = vBounds.Top;
 				float vHeight = vFont.GetHeight(e.Graphics) + 4;
-				float vWidth = (float)vBounds.Width / Math.Max(vColumns.Count, 1);
+				float vWidth = vBounds.Width / Math.Max(vColumns.Count, 1);
 				if (vNext == 0)
 				{
 					e.Graphics.DrawString(this.Text, new Font(vFont.FontFamily, 16), Brushes.Black, vBounds.Left, vY);
