@@ -149,9 +149,8 @@ namespace ZENLEREX.Win.Frm
 					vColumns.Add(vColumn);
 			List<int> vRows = new List<int>();
 			for (int i = grid.Rows.Fixed; i < grid.Rows.Count; i++)
-				foreach (DataGridViewColumn vColumn in vColumns)
-					if (grid[i, vColumn.Name] != null && !vRows.Contains(i))
-						vRows.Add(i);
+				if (vColumns.Exists(vColumn => grid[i, vColumn.Name] != null))
+					vRows.Add(i);
 			int vNext = 0;
 			Font vFont = new Font(this.Font.FontFamily, 10);
 			vDocument.BeginPrint += delegate { vNext = 0; };
