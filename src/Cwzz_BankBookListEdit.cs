@@ -798,8 +798,9 @@ namespace ZENLEREX.Client.Cwzz
 			if ( vObject.QueryCondition != null )
 			{
 				// Each new query returns the form to read-only. Editing must be switched on again
-				// with the Edit button.
+				// with the Edit button, once this query has returned the period's flag.
 				this.OperationStatus = 2;
+				this.sTranFlag = "True";
 
 				string CNInformation, TabKey;
 				DataTable vDataTable = vObject.QueryCondition.Tables["QueryCondition"];
@@ -862,7 +863,7 @@ namespace ZENLEREX.Client.Cwzz
 		private void EditButtonOperation()
 		{
 			// Editing is enabled only when the server reported TranFlag exactly "False" for the
-			// period. Any other text, including the initial "True" before any query has run, puts
+			// period. Any other text, including the "True" set before each query or import, puts
 			// the form in state 0 with the grid locked.
 			if(this.sTranFlag=="False")
 			{
@@ -884,6 +885,7 @@ namespace ZENLEREX.Client.Cwzz
 			if ( vObject.QueryCondition != null )
 			{
 				this.OperationStatus=2;
+				this.sTranFlag="True";
 				// Unlike the query dialog, these values are read by fixed row position: row 0 is
 				// the account code, row 1 the name, and row 2 the year-period string.
 				this.sAccCode=vObject.QueryCondition.Tables[0].Rows[0][1].ToString();

@@ -113,6 +113,13 @@ namespace Cwzz.Tests
 			Assert.False(Ui.Grid(vForm).AllowEditing);
 			Ui.Tool(vForm, "EditButton");
 			Assert.True(Ui.Grid(vForm).AllowEditing);
+			// A later query that fails leaves no flag of the earlier period behind.
+			List<string> vMessages = new List<string>();
+			Ui.Answer<Cwzz_BankBookListEditQc>(f => { Ui.Input(f, "KjYearPeriod", "2027.01"); Ui.AnswerMessage(vMessages); Ui.Click(f, "OkButton"); });
+			Ui.Tool(vForm, "QueryButton");
+			Assert.Single(vMessages);
+			Ui.Tool(vForm, "EditButton");
+			Assert.False(Ui.Grid(vForm).AllowEditing);
 			vForm.Close();
 
 			vForm = Ui.Query("2026.11");
