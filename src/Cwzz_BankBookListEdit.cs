@@ -767,13 +767,12 @@ namespace ZENLEREX.Client.Cwzz
 		private void gridInputAddRow_CellEditChange(object sender, ZENLEREX.Win.UserControl.GridInput.RowChangeEventArgs e)
 		{
 
-			System.Int32 vRow = e.Row;
 			// Typing an amount on one side clears the other side, so a row keeps either a debit or
 			// a credit, never both.
-			if (e.ColumnName == "FMoneyDR" && gridInputAddRow[vRow, "FMoneyDR"] != null && gridInputAddRow[vRow, "FMoneyDR"].ToString() != "")
-				gridInputAddRow[vRow, "FMoneyCR"] = null;
-			if (e.ColumnName == "FMoneyCR" && gridInputAddRow[vRow, "FMoneyCR"] != null && gridInputAddRow[vRow, "FMoneyCR"].ToString() != "")
-				gridInputAddRow[vRow, "FMoneyDR"] = null;
+			if (e.ColumnName == "FMoneyDR" && gridInputAddRow[e.Row, "FMoneyDR"] != null && gridInputAddRow[e.Row, "FMoneyDR"].ToString() != "")
+				gridInputAddRow[e.Row, "FMoneyCR"] = null;
+			if (e.ColumnName == "FMoneyCR" && gridInputAddRow[e.Row, "FMoneyCR"] != null && gridInputAddRow[e.Row, "FMoneyCR"].ToString() != "")
+				gridInputAddRow[e.Row, "FMoneyDR"] = null;
 		}
 	
 		private void InsertRowOperation()
