@@ -784,7 +784,7 @@ namespace ZENLEREX.Client.Cwzz
 			}
 			// New rows are inserted only above a row that already has a saved ID. On an unsaved
 			// row the click does nothing.
-			if(gridInputAddRow[this.gridInputAddRow.Row,"BankBookID"]==null)
+			if(gridInputAddRow[this.gridInputAddRow.Row,this.OperationColumnID]==null)
 				return;
 			this.gridInputAddRow.InsertRow(this.gridInputAddRow.Row);
 		}
