@@ -58,6 +58,8 @@ namespace Cwzz.Tests
 			for (int i = 4; i < 124; i++)
 				Ui.Grid(vForm)[i, "Digest"] = "摘要" + i;
 			PrintDocument vDocument = Preview(vForm);
+			// Mono's preview may leave its own controller on the document, which prints to no printer.
+			vDocument.PrintController = new StandardPrintController();
 			string vText = NextPdfText(() => vDocument.Print());
 			Assert.Contains("提取备用金", vText);
 			Assert.Contains("摘要4\n", vText);
